@@ -413,6 +413,9 @@ namespace WMAIOTodayPluginTest
         public override void Dispose()
         {
             _tRunning = false;
+            WMAIOMouse.OnDoubleTap -= new WMAIOMouse.OnDoubleTapEvent(WMAIOMouse_OnDoubleTap);
+            WMAIOMouse.OnTap -= new WMAIOMouse.OnTapEvent(WMAIOMouse_OnTap);
+            WMAIOMouse.OnScreenDrag -= new WMAIOMouse.OnScreenDragEvent(WMAIOMouse_OnScreenDrag);
             // Abort stops the thread even if it is blocked in a dialog or sleep.
             _tThread.Abort();
         }

@@ -16,7 +16,7 @@ public class DesktopTests
     static readonly Color AboutPicture = Color.FromArgb(255, 140, 0);
 
     [Fact]
-    public void StartShowsTheDesktopAndClosingStopsItsThread()
+    public void StartShowsTheDesktopAndClosingStopsItsThreadAndMouse()
     {
         Device device = new Device();
 
@@ -26,9 +26,17 @@ public class DesktopTests
         Assert.Equal(AboutPicture, device.Pixel(120, 160));
         Assert.Equal(Color.FromArgb(0, 0, 0), device.Pixel(22, 100));
 
-        Thread controller = (Thread)Device.Field(device.Desktop, "_tThread");
+        desktop closed = device.Desktop;
+        Thread controller = (Thread)Device.Field(closed, "_tThread");
         device.Dispose();
         Assert.True(controller.Join(2000));
+
+        using (Device next = new Device())
+        {
+            int x = closed.X;
+            next.Drag(200, 250, 100, 250);
+            Assert.Equal(x, closed.X);
+        }
     }
 
     [Fact]
