@@ -10,15 +10,15 @@ namespace WMAIOTodayPluginTest
     public class desktopPossitionDrawer : WMAIOGraphicObject
     {
         private WMAIOPoint[] _points;
-        private WMAIOPoint[] _tPoints;
-        private WMAIOPoint _tsPoint;
+        private WMAIOPoint[] _otherPoints;
+        private WMAIOPoint _selectedPoint;
 
         private int _pointSpace = 10;
         private int _wCount;
         private int _hCount;
 
-        private string _st = "posDRnorm";
-        private string _t = "posDRsele";
+        private string _selectedTexture = "posDRnorm";
+        private string _otherTexture = "posDRsele";
 
         public desktopPossitionDrawer(int x,int y,int wCount,int hCount,int indexW,int indexH)
         {
@@ -45,10 +45,10 @@ namespace WMAIOTodayPluginTest
             // Called before the textures load; select only sets points and does not draw.
             select(indexW, indexH);
 
-            // The field names and files cross over: _t, drawn for unselected dots, gets
-            // sc_ico.png, and _st, the current dot, gets sc_ico_s.png.
-            WMAIOBridge.core.Driver.loadTexture(_t, WMAIOSystem.ApplicationDir + @"\sc_ico.png", 8,8);
-            WMAIOBridge.core.Driver.loadTexture(_st, WMAIOSystem.ApplicationDir + @"\sc_ico_s.png", 8,8);
+            // The texture ids and files cross over: "posDRsele", drawn for unselected dots, gets
+            // sc_ico.png, and "posDRnorm", the current dot, gets sc_ico_s.png.
+            WMAIOBridge.core.Driver.loadTexture(_otherTexture, WMAIOSystem.ApplicationDir + @"\sc_ico.png", 8,8);
+            WMAIOBridge.core.Driver.loadTexture(_selectedTexture, WMAIOSystem.ApplicationDir + @"\sc_ico_s.png", 8,8);
 
         }
 
@@ -56,20 +56,20 @@ namespace WMAIOTodayPluginTest
         {
             WMAIOPoint sp = new WMAIOPoint(X + _pointSpace * indexW, Y + _pointSpace * indexH); 
             // One slot fewer than the grid, for every dot except the current one.
-            _tPoints = new WMAIOPoint[_wCount * _hCount - 1];
+            _otherPoints = new WMAIOPoint[_wCount * _hCount - 1];
             int index = 0;
 
-            // If no dot matches the indices, the last slot stays unset and _tsPoint keeps its old
-            // value.
+            // If no dot matches the indices, the last slot stays unset and _selectedPoint keeps its
+            // old value.
             foreach (WMAIOPoint point in _points)
             {
                 if (sp.x == point.x && sp.y == point.y)
                 {
-                    _tsPoint = sp;
+                    _selectedPoint = sp;
                 }
                 else
                 {
-                    _tPoints[index] = point;
+                    _otherPoints[index] = point;
                     index++;
                 }
             }
@@ -80,8 +80,8 @@ namespace WMAIOTodayPluginTest
 
         public override void draw()
         {
-            WMAIOBridge.core.Driver.DrawSprite(_t, _tPoints, 0);
-            WMAIOBridge.core.Driver.DrawSprite(_st, _tsPoint, 0);
+            WMAIOBridge.core.Driver.DrawSprite(_otherTexture, _otherPoints, 0);
+            WMAIOBridge.core.Driver.DrawSprite(_selectedTexture, _selectedPoint, 0);
         }
         public override void move() { }
         public override void moveDrag( ) { }
