@@ -17,7 +17,7 @@ namespace WMAIOTodayPluginTest
     public class desktop : WMAIOGraphicObject
     {
         WMAIOEffect _ef;
-        WMAIOdummyObj _dObj;
+        WMAIOdummyObj _backMessage;
         private Thread _tThread;
         private Form _form;
         private desktopPossitionDrawer _positioner;
@@ -70,12 +70,12 @@ namespace WMAIOTodayPluginTest
             WMAIOMouse.OnTap += new WMAIOMouse.OnTapEvent(WMAIOMouse_OnTap);
             WMAIOMouse.OnScreenDrag += new WMAIOMouse.OnScreenDragEvent(WMAIOMouse_OnScreenDrag);
 
-            _dObj = new WMAIOdummyObj();
-            _dObj.X = 0;
-            _dObj.Y = 0;
-            _dObj.Width = WMAIOBridge.Screen.width;
-            _dObj.Height = 35;
-            _dObj.Alpha = 0.7f;
+            _backMessage = new WMAIOdummyObj();
+            _backMessage.X = 0;
+            _backMessage.Y = 0;
+            _backMessage.Width = WMAIOBridge.Screen.width;
+            _backMessage.Height = 35;
+            _backMessage.Alpha = 0.7f;
 
             WMAIOBridge.core.Driver.loadFont(_backMessageFont,7,System.Drawing.FontFamily.GenericSerif,System.Drawing.FontStyle.Bold,System.Drawing.Color.Red,1);
 
@@ -221,13 +221,13 @@ namespace WMAIOTodayPluginTest
 
             if (_deleteMode)
             {
-                WMAIOBridge.core.Driver.DrawSprite(_backMessageTexture, _dObj, 0);
+                WMAIOBridge.core.Driver.DrawSprite(_backMessageTexture, _backMessage, 0);
                 WMAIOBridge.core.Driver.DrawText(_backMessageFont, "Tap on icon to delete it. Double tap to exit.", 35, 5);
             }
 
             if (_addMode)
             {
-                WMAIOBridge.core.Driver.DrawSprite(_backMessageTexture, _dObj, 0);
+                WMAIOBridge.core.Driver.DrawSprite(_backMessageTexture, _backMessage, 0);
                 WMAIOBridge.core.Driver.DrawText(_backMessageFont, "Tap on screen to add icon.", 35, 5);
             }
             
@@ -313,8 +313,7 @@ namespace WMAIOTodayPluginTest
         {
             // Press length in the units of WMAIOMouse.DownTime that opens the popup; a drag before
             // then cancels it.
-            int dragLeap = 1000;
-            WMAIOPoint _dir = new WMAIOPoint(0, 0);
+            int longPressTime = 1000;
 
             bool dControlLock = false;
 
@@ -331,7 +330,7 @@ namespace WMAIOTodayPluginTest
                             break;
                         }
 
-                        if (WMAIOMouse.IsDown && WMAIOMouse.DownTime > dragLeap)
+                        if (WMAIOMouse.IsDown && WMAIOMouse.DownTime > longPressTime)
                         {
                             // Keeps the held press from also acting as a tap or drag while the
                             // dialogs are open.
@@ -391,11 +390,9 @@ namespace WMAIOTodayPluginTest
 
         public override bool makeSelected(int x, int y)
         {
-            bool isSelected;
             foreach (WMAIOGraphicObject obj in _icons[_iconListCurrect])
             {
-                isSelected = false;
-                isSelected = obj.makeSelected(x, y);
+                bool isSelected = obj.makeSelected(x, y);
 
                 if (_deleteMode && isSelected)
                 {
